@@ -29,9 +29,9 @@ namespace DG.Tweening {
                 started = true;
                 Startup();
             }
-            elapsed = Math.Min(position, duration);
+            elapsed = position + 1e-4f >= duration ? duration : Math.Max(0, position);
             Apply(elapsed);
-            if (elapsed >= duration) {
+            if (elapsed == duration) {
                 completed = true;
                 DOTween.Call(onComplete);
             }
@@ -92,10 +92,10 @@ namespace DG.Tweening {
 
         internal override void Apply(float position) {
             foreach (var p in parts) {
-                if (position < p.start)
+                if (position + 1e-4f < p.start)
                     continue;
                 if (p.tween != null) {
-                    if (position - p.start >= p.tween.delay)
+                    if (position + 1e-4f - p.start >= p.tween.delay)
                         p.tween.Goto(position - p.start - p.tween.delay);
                 } else if (!p.fired) {
                     p.fired = true;
@@ -110,14 +110,16 @@ namespace DG.Tweening {
 
         public static Sequence Sequence() => new Sequence();
 
-        /// Steps every free-standing tween; a tween made in this frame starts at 0 and moves from the next one.
+        /// Steps every free-standing tween; a tween starts moving in the frame after the one that made it.
         internal static void Tick(float dt) {
             foreach (var t in active.ToList()) {
                 if (t.nested || t.killed || t.completed) {
                     active.Remove(t);
                     continue;
                 }
-                float step = t.createdFrame == EngineLoop.frame ? 0 : dt;
+                if (t.createdFrame == EngineLoop.frame)
+                    continue;
+                float step = dt;
                 if (t.delay > 0) {
                     t.delay -= step;
                     if (t.delay > 0)

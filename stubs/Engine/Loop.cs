@@ -38,8 +38,9 @@ namespace UnityEngine {
             foreach (var mb in behaviours.ToList())
                 if (mb.started && mb.isActiveAndEnabled)
                     Send(mb, "Update");
+            DG.Tweening.DOTween.Tick(dt);
             foreach (var inv in invokes.ToList())
-                if (Time.time >= inv.at) {
+                if (Time.Reached(inv.at)) {
                     invokes.Remove(inv);
                     if (!inv.owner.destroyed)
                         Send(inv.owner, inv.method);
@@ -47,9 +48,8 @@ namespace UnityEngine {
             foreach (var c in coroutines.ToList())
                 c.Tick();
             coroutines.RemoveAll(c => c.done);
-            DG.Tweening.DOTween.Tick(dt);
             foreach (var d in destroys.ToList())
-                if (Time.time >= d.at) {
+                if (Time.Reached(d.at)) {
                     destroys.Remove(d);
                     DoDestroy(d.obj);
                 }
@@ -252,7 +252,7 @@ namespace UnityEngine {
                 done = true;
                 return;
             }
-            if (EngineLoop.frame < resumeFrame || Time.time < waitUntil || waitFor != null && !waitFor.done || waitDone != null && !waitDone())
+            if (EngineLoop.frame < resumeFrame || !Time.Reached(waitUntil) || waitFor != null && !waitFor.done || waitDone != null && !waitDone())
                 return;
             Advance();
         }
@@ -297,6 +297,9 @@ namespace UnityEngine {
                 }
             }
             done = true;
+            foreach (var c in EngineLoop.coroutines.ToList())
+                if (c.waitFor == this && !c.done)
+                    c.Advance();
         }
     }
 
@@ -309,6 +312,8 @@ namespace UnityEngine {
     public static class Time {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
+        /// True once the simulated time has reached a moment (allowing for float steps).
+        internal static bool Reached(float moment) => time + 1e-4f >= moment;
     }
 
     public enum KeyCode { None, Return, Escape, Space, LeftArrow, RightArrow, UpArrow, DownArrow, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
