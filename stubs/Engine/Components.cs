@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine's drawing, sound and camera components: plain components holding values, no renderer.
+using System.Linq;
+
 namespace UnityEngine {
     public class Sprite : Object { }
     public class Material : Object { }
@@ -24,7 +26,7 @@ namespace UnityEngine {
 
     public class Camera : Behaviour {
         public float orthographicSize { get; set; } = 5f;
-        public static Camera main => Object.FindObjectOfType<Camera>();
+        public static Camera main => EngineLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Camera>()).FirstOrDefault(c => c.enabled);
     }
 
     public class AudioSource : Behaviour {
@@ -35,12 +37,6 @@ namespace UnityEngine {
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
-    }
-
-    public class ParticleSystem : Component {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public class CanvasGroup : Component {

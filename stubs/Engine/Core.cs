@@ -186,7 +186,7 @@ namespace UnityEngine {
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+        internal T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
             var found = new List<T>();
@@ -209,7 +209,6 @@ namespace UnityEngine {
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
@@ -240,7 +239,7 @@ namespace UnityEngine {
         }
         public void StopCoroutine(IEnumerator routine) {
             foreach (var c in EngineLoop.coroutines)
-                if (c.owner == this && c.stack.Count > 0 && c.stack.First() == routine)
+                if (c.owner == this && c.stack.Count > 0 && c.stack.Last() == routine)
                     c.done = true;
         }
         public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);

@@ -316,7 +316,7 @@ namespace UnityEngine {
         internal static bool Reached(float moment) => time + 1e-4f >= moment;
     }
 
-    public enum KeyCode { None, Return, Escape, Space, LeftArrow, RightArrow, UpArrow, DownArrow, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z }
+    public enum KeyCode { None, Return, P }
 
     public static class Input {
         public static bool GetKey(KeyCode key) => EngineLoop.down.Contains(key);

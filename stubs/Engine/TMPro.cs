@@ -21,7 +21,7 @@ namespace TMPro {
     public class TextMeshPro : TMP_Text { }
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_Dropdown : UnityEngine.UI.Selectable {
+    public class TMP_Dropdown : MonoBehaviour {
         public class OptionData {
             public string text;
         }

@@ -11,8 +11,6 @@ namespace UnityEngine.Events {
     public class UnityEvent : UnityEventBase {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() {
             foreach (var l in listeners.ToArray())
                 l();
@@ -22,8 +20,6 @@ namespace UnityEngine.Events {
     public class UnityEvent<T0> : UnityEventBase {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0) {
             foreach (var l in listeners.ToArray())
                 l(arg0);
@@ -43,21 +39,17 @@ namespace UnityEngine.EventSystems {
 namespace UnityEngine.UI {
     using UnityEngine.Events;
 
-    public class Selectable : MonoBehaviour {
-        public bool interactable { get; set; } = true;
-    }
-
     public class Image : MonoBehaviour {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
     }
 
-    public class Button : Selectable {
+    public class Button : MonoBehaviour {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
-    public class Toggle : Selectable {
+    public class Toggle : MonoBehaviour {
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
         bool on;
@@ -72,17 +64,16 @@ namespace UnityEngine.UI {
         }
     }
 
-    public class Slider : Selectable {
+    public class Slider : MonoBehaviour {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1f;
-        public bool wholeNumbers { get; set; }
         float current;
         public float value {
             get => current;
             set {
-                float v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                float v = Mathf.Clamp(value, minValue, maxValue);
                 if (current == v)
                     return;
                 current = v;
