@@ -33,11 +33,6 @@ namespace UnityEngine {
             EngineLoop.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 
         static T Clone<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object {
-            if (original is ScriptableObject so) {
-                var copy = (ScriptableObject)so.MemberwiseClone();
-                copy.name = so.name + "(Clone)";
-                return (T)(Object)copy;
-            }
             GameObject source = original is Component c ? c.gameObject : (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();
             GameObject clone = CopyTree(source, map);
