@@ -222,10 +222,14 @@ namespace UnityEngine {
             return c;
         }
 
+        static bool quitting;
         internal static void SendQuit() {
+            if (quitting) return;
+            quitting = true;
             foreach (var mb in behaviours.ToList())
                 Send(mb, "OnApplicationQuit");
             QuitRequested = true;
+            quitting = false;
         }
     }
 
