@@ -17,7 +17,7 @@ public class BoardManager : MonoBehaviour
 
     public BoardTile topLevelBoard;
 
-    private void Awake()
+    protected void Awake()
     {
         resetGame();
     }
