@@ -7,7 +7,7 @@ using System.Threading;
 
 public class XOServRoom {
     private static readonly string NAME = "host";
-    private static readonly string URL = "wss://relay.example/production";
+    private static readonly string URL = Environment.GetEnvironmentVariable("XOSERV_URL") ?? "wss://relay.example/production";
     private readonly WebSocket client;
     private readonly string gameCode;
     private readonly Action<int> onRoomCreated;
