@@ -567,7 +567,7 @@ public class GameManager : MonoBehaviour
             {
                 players.addPlayer(name);
 
-                lobbyStatusEvent(players.numberOfPlayers() >= 1);
+                if (lobbyStatusEvent != null) lobbyStatusEvent(players.numberOfPlayers() >= 1);
             }
             // Send out the roomID & other initial board states if the game is in progress or restarting.
             SendNewPlayerToRoom(players.getPlayer(name), false);
@@ -605,7 +605,7 @@ public class GameManager : MonoBehaviour
 
         yield return new WaitForSeconds(1);
 
-        lobbyStatusEvent(players.numberOfPlayers() >= 1);
+        if (lobbyStatusEvent != null) lobbyStatusEvent(players.numberOfPlayers() >= 1);
 
         yield return null;
     }
