@@ -13,6 +13,8 @@ public static class Program
 {
     public static readonly string[] TriggerNames = { "credits", "title", "start", "lobby", "restart", "end" };
 
+    private static Trigger[] buttons;
+
     /// <summary>
     /// The GameManager object (GameManager, its GameModeManager and a GameRecorder) with its trigger
     /// names set, and a button carrying a Trigger for each name.
@@ -28,10 +30,8 @@ public static class Program
         manager.toLobbyTrigger = "lobby";
         manager.restartGameTrigger = "restart";
         manager.endGameEarlyTrigger = "end";
-        foreach (string name in TriggerNames)
-        {
-            new GameObject(name + "Button").AddComponent<Trigger>().triggerName = name;
-        }
+        buttons = TriggerNames.Select(name => new GameObject(name + "Button").AddComponent<Trigger>()).ToArray();
+        for (int i = 0; i < buttons.Length; i++) buttons[i].triggerName = TriggerNames[i];
         return manager;
     }
 
@@ -47,7 +47,7 @@ public static class Program
             EngineLoop.Press(words[0] == "P" ? KeyCode.P : KeyCode.Return);
             return;
         }
-        Trigger button = UnityEngine.Object.FindObjectsOfType<Trigger>().FirstOrDefault(t => t.triggerName == words[0]);
+        Trigger button = buttons.FirstOrDefault(t => t.triggerName == words[0]);
         if (button != null)
         {
             button.AddTrigger();
