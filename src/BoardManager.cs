@@ -22,29 +22,43 @@ public class BoardManager : MonoBehaviour
         resetGame();
     }
 
+    /// <summary>
+    /// A fresh board; the scene's board animation, when there is one, starts its top board anew.
+    /// </summary>
     public virtual void resetGame()
     {
         topLevelBoard = new BoardTile();
+        BoardUIAnimation boardUI = FindObjectOfType<BoardUIAnimation>();
+        if (boardUI != null)
+        {
+            boardUI.resetBoard();
+            boardUI.setInitialBoard();
+        }
     }
 
     /// <summary>
     /// GameManager's starting boards: each listed tile of board 0 is contested as if one X and one
-    /// O had landed there.
+    /// O had landed there, and the board animation shows it as an inner board.
     /// </summary>
     public void setExtraBoards(List<int> tiles)
     {
+        BoardUIAnimation boardUI = FindObjectOfType<BoardUIAnimation>();
         foreach (int tile in tiles)
         {
             placeTile(topLevelBoard, tile, contestedTile(0));
+            Vector2Int coord = BoardUtilities.getCoord(tile);
+            if (boardUI != null) boardUI.setInnerBoard(0, coord.x, coord.y);
         }
     }
 
     /// <summary>
     /// Resolves the round's boards deepest first, so a won or unwinnable inner board has given its
-    /// tile to its parent before the parent is looked at.
+    /// tile to its parent before the parent is looked at. The scene's board animation, when there
+    /// is one, plays each board as it is resolved, then goes back to the top board.
     /// </summary>
     public IEnumerator startRound(List<PlayerMove> moves)
     {
+        BoardUIAnimation boardUI = FindObjectOfType<BoardUIAnimation>();
         Dictionary<int, List<PlayerMove>> movesToBoards = new Dictionary<int, List<PlayerMove>>();
         foreach (PlayerMove move in moves)
         {
@@ -65,8 +79,13 @@ public class BoardManager : MonoBehaviour
             List<tileGroup> winningGroups = board.findWinningGroups();
             bool unwinnable = winningGroups.Count == 0 && board.isUnwinnable();
 
-            // This is where a scene's board animation plays this board, from
-            // new boardUIMetrics(boardId, board, movesToTiles, canCreateMoreBoards(boardId), winningGroups).
+            if (boardUI != null)
+            {
+                boardUIMetrics metrics = new boardUIMetrics(boardId, board, movesToTiles, canCreateMoreBoards(boardId), winningGroups);
+                metrics.isBoardUnwinnable = unwinnable;
+                metrics.multipleWinners = winningGroups.Count > 1;
+                yield return boardUI.executeBoardAnimation(metrics);
+            }
 
             if (winningGroups.Count > 0) boardWon(board.getWinner());
             if (boardId == 0 || (winningGroups.Count == 0 && !unwinnable)) continue;
@@ -83,7 +102,7 @@ public class BoardManager : MonoBehaviour
             }
             if (!boardsLeft.Contains(boardId / 10)) boardsLeft.Add(boardId / 10);
         }
-        yield break;
+        if (boardUI != null) yield return boardUI.goToTopBoard();
     }
 
     /// <summary>

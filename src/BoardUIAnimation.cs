@@ -12,7 +12,7 @@ public class BoardUIAnimation : MonoBehaviour
     /// Static map from nested board or tile id to its UI element, shared by every instance.
     /// setInitialBoard rebuilds it and stores the top board under id 0.
     /// </summary>
-    public static Dictionary<int, TileUIElement> UIElements;
+    public static Dictionary<int, TileUIElement> UIElements = new Dictionary<int, TileUIElement>();
 
     public GameObject X, O, star, board, LargeX, LargeO;
     public float tileOffset = 1.5f, boardSize = 0.26f;

@@ -21,6 +21,7 @@ public static class Program
     /// </summary>
     public static GameManager BuildScene()
     {
+        BuildBoardAnimation();
         GameObject managerObject = new GameObject("GameManager");
         GameManager manager = managerObject.AddComponent<GameManager>();
         managerObject.AddComponent<GameRecorder>();
@@ -33,6 +34,64 @@ public static class Program
         buttons = TriggerNames.Select(name => new GameObject(name + "Button").AddComponent<Trigger>()).ToArray();
         for (int i = 0; i < buttons.Length; i++) buttons[i].triggerName = TriggerNames[i];
         return manager;
+    }
+
+    /// <summary>
+    /// The board's BoardUIAnimation, a Camera for Camera.main, and blank placeholder prefabs (the art
+    /// is missing) kept under an inactive holder so that they never run: one piece for every side,
+    /// a board, a particle and a sound.
+    /// </summary>
+    public static BoardUIAnimation BuildBoardAnimation()
+    {
+        new GameObject("Camera").AddComponent<Camera>().orthographicSize = 5;
+        GameObject holder = new GameObject("Prefabs");
+        holder.SetActive(false);
+        Func<string, GameObject, GameObject> child = (name, parent) =>
+        {
+            GameObject g = new GameObject(name);
+            g.transform.SetParent(parent.transform);
+            return g;
+        };
+        SoundEffectProfile sound = ScriptableObject.CreateInstance<SoundEffectProfile>();
+        EyeEmotion emotion = ScriptableObject.CreateInstance<EyeEmotion>();
+        EyeEmotionList emotions = ScriptableObject.CreateInstance<EyeEmotionList>();
+        emotions.Neutral = emotions.Angry = emotions.Happy = emotions.Sad = emotion;
+
+        GameObject piece = child("Piece", holder);
+        piece.AddComponent<AudioSource>();
+        piece.AddComponent<TrailRenderer>();
+        PlayerUIElement player = piece.AddComponent<PlayerUIElement>();
+        player.innerElement = child("Glyph", piece);
+        player.innerElement.AddComponent<TMPro.TextMeshPro>();
+        player.text = child("Name", piece).AddComponent<TMPro.TextMeshPro>();
+        player.tilePlaceSFX = sound;
+        player.eyeEmotionList = emotions;
+        player.eyes = child("Eyes", piece).AddComponent<Eyes>();
+        player.eyes.defaultEyeProfile = emotion;
+        player.eyes.eyeWhites = new SpriteRenderer[0];
+        player.eyes.eyeMasks = new SpriteMask[0];
+        player.eyes.leftPupil = child("LeftPupil", player.eyes.gameObject);
+        player.eyes.rightPupil = child("RightPupil", player.eyes.gameObject);
+
+        GameObject boardObject = child("Board", holder);
+        BoardUIElement board = boardObject.AddComponent<BoardUIElement>();
+        board.text = child("Name", boardObject).AddComponent<TMPro.TextMeshPro>();
+        board.innerElement = child("Lines", boardObject);
+        BoardVisual visual = board.innerElement.AddComponent<BoardVisual>();
+        visual.colors = new[] { Color.black };
+        visual.lineChoices = new Sprite[1];
+        Func<GameObject[]> lines = () => Enumerable.Range(0, 2).Select(i => child("Line", board.innerElement)).ToArray();
+        visual.horizLines = lines();
+        visual.vertLines = lines();
+        foreach (GameObject line in visual.horizLines.Concat(visual.vertLines)) line.AddComponent<SpriteRenderer>();
+
+        BoardUIAnimation animation = new GameObject("BoardAnimation").AddComponent<BoardUIAnimation>();
+        animation.X = animation.O = animation.star = animation.LargeX = animation.LargeO = piece;
+        animation.board = boardObject;
+        animation.victoryScreen = animation.gameObject.AddComponent<SpriteRenderer>();
+        animation.collisionSmokeLight = animation.collsionSmokeDarkMode = animation.unwinnableParticle = animation.knockoffParticle = child("Particle", holder);
+        animation.boardWinSFX = animation.boardFightSFX = animation.boardFalloffSFX = animation.tileKnockoffSFX = animation.fartSFX = animation.deepPop = sound;
+        return animation;
     }
 
     /// <summary>
