@@ -109,6 +109,10 @@ public class XOServRoom {
     }
 
     private void sendAWS(string message, Action<bool> onComplete) {
+        // after the relay dropped us, sending would throw
+        if (client.ReadyState != WebSocketState.Open) {
+            return;
+        }
         client.SendAsync(JsonNet.Serialize(new AWSRequest(Encrypt(message))), onComplete);
     }
 
