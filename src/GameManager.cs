@@ -893,9 +893,9 @@ public class GameManager : MonoBehaviour
 
         currentBoard.resetGame();
 
-        setExtraBoards();
-
         GameRecorder.ClearRecorder();
+
+        setExtraBoards();
 
         PlayerManager.updateTotalMovesLeftEvent(0, 0, Mathf.Max(players.getPlayers(PlayerType.X).Length, players.getPlayers(PlayerType.O).Length) * baseMovesPerPlayer);
 
