@@ -6,28 +6,13 @@ using Relay;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// One relay stand-in for the whole run: XOServRoom reads XOSERV_URL once.
-/// </summary>
-public static class TestRelay
-{
-    public static readonly RelayServer Server = StartRelay();
-
-    private static RelayServer StartRelay()
-    {
-        var relay = new RelayServer();
-        Environment.SetEnvironmentVariable("XOSERV_URL", "ws://127.0.0.1:" + relay.Start(0) + "/");
-        return relay;
-    }
-}
-
 public class RelayRoomTests
 {
     [Fact]
     public void CreateRoomOpensARoomOnTheRelay()
     {
         EngineLoop.Reset();
-        var relay = TestRelay.Server;
+        var relay = TestRelay.Instance;
         var logged = new ConcurrentQueue<string>();
         Action<string> log = logged.Enqueue;
         EngineLoop.Logged += log;
