@@ -51,6 +51,8 @@ public class BoardAnimationTests
         try
         {
             GameManager manager = Program.BuildScene();
+            // only the board is played here: the GameManager never starts, so it opens no room
+            manager.enabled = false;
             BoardManager board = manager.GetComponent<GameModeManager>().setGameType("Classic_Mode");
             board.resetGame();
             board.setExtraBoards(new List<int> { 9 });

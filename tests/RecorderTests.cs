@@ -83,9 +83,10 @@ public class RecorderTests
             history.oNames = new List<string> { "bob" };
             EngineLoop.Step(0.1f);
             history.playHistory();
-            EngineLoop.RunUntil(() => printed.Count > 0, 10, 0.1f);
+            EngineLoop.RunUntil(() => printed.Contains("X"), 120, 0.1f);
             EngineLoop.Logged -= log;
-            Assert.Equal(new[] { "X" }, printed);
+            // the replay plays through the scene's board animation, whose new boards print their colour layer
+            Assert.Equal(new[] { "X" }, printed.Where(line => line != "2"));
             Assert.Contains(BoardUtilities.serializeGame(history.GetComponent<BoardManager>()) + ",", ended);
         }
 
