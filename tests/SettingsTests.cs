@@ -10,6 +10,7 @@ using Xunit;
 /// <summary>
 /// The settings panel plays the scene's part: each control's change event calls the SettingsUI
 /// method the scene wires to it; PlayerPrefs lives in a temp file shared by the runs of a test.
+/// The start's GameManager opens its room on the test relay.
 /// </summary>
 public class SettingsTests : IDisposable
 {
@@ -20,6 +21,7 @@ public class SettingsTests : IDisposable
     public SettingsTests()
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
+        _ = TestRelay.Instance;
         EngineLoop.Reset();
         Application.isEditor = true;
         EngineLoop.Logged += log.Add;
