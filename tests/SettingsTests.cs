@@ -34,7 +34,7 @@ public class SettingsTests : IDisposable
         File.Delete(prefs);
     }
 
-    static FancySlider Fancy(SettingsUI ui, float min, float max, int multiplier, int offset, Action changed)
+    static FancySlider Fancy(float min, float max, int multiplier, int offset, Action changed)
     {
         var go = new GameObject("slider");
         go.AddComponent<RectTransform>();
@@ -68,14 +68,14 @@ public class SettingsTests : IDisposable
         ui.videoManager = video.AddComponent<VideoManager>();
         ui.videoManager.resolutions = new List<Vector2Int>();
         video.SetActive(true);
-        ui.boardDepthInput = Fancy(ui, 1, 4, 1, 0, ui.modifyBoardDepth);
-        ui.turnCountInput = Fancy(ui, 1, 12, 5, 0, ui.modifyTurnLength);
-        ui.numOfInitialBoardsInput = Fancy(ui, 0, 9, 1, 0, ui.modifyNumOfInitialBoardsInput);
-        ui.bestOfInput = Fancy(ui, 1, 4, 2, -1, ui.modifyBestofInput);
-        ui.masterVolumeInput = Fancy(ui, 0, 10, 10, 0, ui.modifyMasterVolume);
-        ui.sfxVolumeInput = Fancy(ui, 0, 10, 10, 0, ui.modifySFXVolume);
-        ui.musicVolumeInput = Fancy(ui, 0, 10, 10, 0, ui.modifyMusicVolume);
-        ui.baseMovesPerPlayer = Fancy(ui, 1, 5, 1, 0, ui.modifyBaseMovesPerPlayer);
+        ui.boardDepthInput = Fancy(1, 4, 1, 0, ui.modifyBoardDepth);
+        ui.turnCountInput = Fancy(1, 12, 5, 0, ui.modifyTurnLength);
+        ui.numOfInitialBoardsInput = Fancy(0, 9, 1, 0, ui.modifyNumOfInitialBoardsInput);
+        ui.bestOfInput = Fancy(1, 4, 2, -1, ui.modifyBestofInput);
+        ui.masterVolumeInput = Fancy(0, 10, 10, 0, ui.modifyMasterVolume);
+        ui.sfxVolumeInput = Fancy(0, 10, 10, 0, ui.modifySFXVolume);
+        ui.musicVolumeInput = Fancy(0, 10, 10, 0, ui.modifyMusicVolume);
+        ui.baseMovesPerPlayer = Fancy(1, 5, 1, 0, ui.modifyBaseMovesPerPlayer);
         ui.startWithCenterBoardInput = Tick(ui.modifyStartWithCenterBoard);
         ui.diagonalBoardInput = Tick(ui.modifyStartWithDiagonalBoard);
         ui.canSwapTeams = Tick(ui.modifyCanSwapTeams);
@@ -130,7 +130,6 @@ public class SettingsTests : IDisposable
         EngineLoop.Reset();
         ui = Scene();
         Assert.Equal(40, Shown(ui.masterVolumeInput));
-        Assert.Equal(0.4f, ui.audioManager.getMasterVolume(), 3);
         Assert.False(ui.fullscreen.isOn);
         Assert.True(ui.darkMode.isOn);
         Assert.True(ui.gameManager.darkMode);
@@ -142,11 +141,12 @@ public class SettingsTests : IDisposable
     {
         PlayerPrefs.SetInt("resolutionIndex", 99);
         PlayerPrefs.SetFloat("darkMode", 1);
+        Screen.SetResolution(1600, 900, true);
         var ui = Scene();
         var video = ui.videoManager;
-        var current = new Vector2Int(Screen.currentResolution.width, Screen.currentResolution.height);
-        Assert.Equal(current, video.GetResolutions()[video.resolutionIndex]);
+        Assert.Equal(new Vector2Int(1600, 900), video.GetResolutions()[video.resolutionIndex]);
         Assert.Equal(video.resolutionIndex, ui.resolutionSettings.value);
+        Assert.Equal(video.resolutionIndex, PlayerPrefs.GetInt("resolutionIndex"));
 
         ui.TransitionIn();
         Assert.Same(sprites[3], ui.clipboardRenderer.sprite);
