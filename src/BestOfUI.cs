@@ -10,10 +10,10 @@ public class BestOfUI : MonoBehaviour
     private void Start()
     {
         // The score panel is only shown for series longer than one game or for modes other than
-        // "Classic".
+        // "Classic_Mode".
         GameManager.instance.newGameStartedEvent += delegate (float time, string difficulty)
         {
-            if(GameManager.instance.gamesBestOf > 1 || GameManager.instance.currentGameMode != "Classic")
+            if(GameManager.instance.gamesBestOf > 1 || GameManager.instance.currentGameMode != "Classic_Mode")
             {
                 updateScore(0, 0);
                 group.alpha = 1;
