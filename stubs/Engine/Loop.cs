@@ -223,10 +223,15 @@ namespace UnityEngine {
         }
 
         internal static void SendQuit() {
+            // A Quit called from OnApplicationQuit (GameManager.Quit) is not sent again.
+            if (quitting) return;
+            quitting = true;
             foreach (var mb in behaviours.ToList())
                 Send(mb, "OnApplicationQuit");
             QuitRequested = true;
+            quitting = false;
         }
+        static bool quitting;
     }
 
     public class YieldInstruction { }
