@@ -63,7 +63,8 @@ public class ScreenTests : IDisposable
 
     static SoundEffectProfile Sound() => ScriptableObject.CreateInstance<SoundEffectProfile>();
 
-    static AnimatedObject Animated(string name) => Make<AnimatedObject>(a => { }, new GameObject(name));
+    /// <summary>Slides between y 0 (shown) and y 5 (put away).</summary>
+    static AnimatedObject Animated(string name) => Make<AnimatedObject>(a => a.finalPosition = Vector3.up * 5, new GameObject(name));
 
     static EyeEmotion Emotion() {
         var e = ScriptableObject.CreateInstance<EyeEmotion>();
@@ -133,6 +134,7 @@ public class ScreenTests : IDisposable
         Assert.Equal("code:\nXXXX", code.text.text);
         Assert.True(code.crossout.activeSelf);
 
+        bar.ao.gameObject.SetActive(false);
         gm.lobbyStatusEvent(true);
         Assert.True(bar.ao.gameObject.activeSelf);
 
@@ -155,6 +157,10 @@ public class ScreenTests : IDisposable
         EngineLoop.Run(0.2f);
         Assert.Equal(28, bobIcon.transform.localScale.x, 2);
         Assert.Same(emotions.Sad.eyeShape[0], bobIcon.GetComponentInChildren<SpriteRenderer>().sprite);
+        button.GetComponent<OnHoverCallback>().OnPointerExit(null);
+        EngineLoop.Run(0.3f);
+        Assert.Equal(35, bobIcon.transform.localScale.x, 2);
+        button.GetComponent<OnHoverCallback>().OnPointerEnter(null);
         button.GetComponent<Button>().onClick.Invoke();
         EngineLoop.Run(0.6f);
         Assert.Equal(1, roster.OContainer.transform.childCount);
@@ -163,9 +169,12 @@ public class ScreenTests : IDisposable
         // Starting the game hides the code and the remove buttons.
         gm.newGameStartedEvent(2, "Game Start");
         Assert.False(icons["ann"].gameObject.transform.GetChild(3).gameObject.activeSelf);
+        EngineLoop.Run(0.6f);
+        Assert.Equal(5, bar.ao.transform.localPosition.y, 2);
         gm.waitingForMovesEvent(28);
-        EngineLoop.Run(0.5f);
+        EngineLoop.Run(0.6f);
         Assert.Equal(0, banner.group.alpha);
+        Assert.Equal(5, banner.ao.transform.localPosition.y, 2);
         Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
     }
 
@@ -213,6 +222,10 @@ public class ScreenTests : IDisposable
         var annMoves = roster.idToUIElement["ann"].gameObject.GetComponentInChildren<MovesLeftScript>();
         PlayerManager.updatePlayerMovesLeftEvent(ann, 1, 2);
         Assert.Equal("1/2", annMoves.text.text);
+        // With all her moves in, her icon stands out.
+        gm.moveSubmittedEvent("ann");
+        EngineLoop.Run(0.3f);
+        Assert.Equal(1.4f, roster.idToUIElement["ann"].gameObject.GetComponent<TileUIElement>().innerElement.transform.localScale.x, 2);
         gm.doneWaitingEvent(28);
         Assert.Equal("", annMoves.text.text);
 
@@ -296,6 +309,15 @@ public class ScreenTests : IDisposable
         gm.setGameMode("Tile_Control_Mode");
         gm.newGameStartedEvent(2, "Game Start");
         Assert.Equal(1, bestOf.group.alpha);
+        // Board Control's counters show each side's boards won.
+        gm.setGameMode("Board_Control_Mode");
+        var board = gm.GetComponentInChildren<BoardControlManager>();
+        board.xScoreCount = Make<BoardScoreCountUI>(null, Part<TextMeshProUGUI>("xCount").gameObject);
+        EngineLoop.Step(0.02f);
+        board.xScore = 2;
+        board.updateScore(2);
+        Assert.Equal("2", board.xScoreCount.GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("2", bestOf.xUI.text);
         Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
     }
 
