@@ -222,8 +222,8 @@ namespace UnityEngine {
             return c;
         }
 
+        static bool quitting;
         internal static void SendQuit() {
-            // A Quit called from OnApplicationQuit (GameManager.Quit) is not sent again.
             if (quitting) return;
             quitting = true;
             foreach (var mb in behaviours.ToList())
@@ -231,7 +231,6 @@ namespace UnityEngine {
             QuitRequested = true;
             quitting = false;
         }
-        static bool quitting;
     }
 
     public class YieldInstruction { }
