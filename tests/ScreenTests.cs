@@ -16,6 +16,7 @@ public class ScreenTests : IDisposable
 {
     GameManager gm;
     GameObject prefabs;
+    EyeEmotionList emotions;
     List<string> log = new List<string>();
 
     public ScreenTests()
@@ -26,8 +27,9 @@ public class ScreenTests : IDisposable
         PlayerManager.clearPlayersEvent = delegate { };
         PlayerManager.updatePlayerMovesLeftEvent = delegate { };
         PlayerManager.updateTotalMovesLeftEvent = delegate { };
-        // The screens only listen: the game's own flow (and its relay room) is not started.
-        gm = new GameObject("GameManager").AddComponent<GameManager>();
+        // The start's scene, with the game's own flow (and its relay room) kept from starting: the
+        // tests raise the game's events themselves.
+        gm = Program.BuildScene();
         gm.enabled = false;
         prefabs = new GameObject("prefabs");
         prefabs.SetActive(false);
@@ -90,8 +92,6 @@ public class ScreenTests : IDisposable
     }
 
     bool Moved(Transform t, Vector3 to) => Mathf.Abs(t.position.x - to.x) + Mathf.Abs(t.position.y - to.y) < 0.01f;
-
-    EyeEmotionList emotions;
 
     /// <summary>The roster with its icon, moves-left and remove button prefabs.</summary>
     PlayerStatusUI Roster()
