@@ -326,7 +326,7 @@ public class ScreenTests : IDisposable
     [Fact]
     public void ScreensMoveTheCamera()
     {
-        var cam = Part<Camera>("Main Camera");
+        var cam = Camera.main; // the start's camera, which the board animation zooms too
         Transform At(float x, float y) { var t = new GameObject("pos").transform; t.position = new Vector3(x, y, 0); return t; }
         var setup = Make<GameSetupUI>(s => {
             s.creditsScreenPos = At(-20, 0); s.titleScreenPos = At(0, 0); s.gameScreenPos = At(0, -30);
