@@ -685,7 +685,7 @@ public class BoardUIAnimation : MonoBehaviour
 
         // Once both ids sit at the same depth, they are stripped one digit at a time until the two
         // match. For example, 213 and 22 first become 21 and 22, then 2 and 2, which gives 2.
-        while (BoardUtilities.getLocalCoord(from) != BoardUtilities.getLocalCoord(to))
+        while (from != to)
         {
             from = from / 10;
             to = to / 10;
