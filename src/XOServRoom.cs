@@ -109,6 +109,9 @@ public class XOServRoom {
     }
 
     private void sendAWS(string message, Action<bool> onComplete) {
+        if (client.ReadyState != WebSocketState.Open) {
+            return;
+        }
         client.SendAsync(JsonNet.Serialize(new AWSRequest(Encrypt(message))), onComplete);
     }
 
