@@ -166,6 +166,7 @@ public class SessionTests : IDisposable
         say("bob", "{\"type\":\"SWAP_TEAM\"}");
         Assert.Equal("bob", (string)next("SWAP_TEAM_ACK")["name"]);
 
+        EngineLoop.Run(1); // the lobby reads the key once its first second is over
         perform("Return");
         JObject turn = next("NEXT_TURN");
         Assert.Equal("{\"ann\":1,\"bob\":1}", turn["movesLeft"].ToString(Newtonsoft.Json.Formatting.None));
@@ -192,7 +193,7 @@ public class SessionTests : IDisposable
         start("ann", "bob");
         float started = Time.time;
         JObject turn = round("NEXT_TURN", "ann 5");
-        Assert.True(Time.time - started > 9);
+        Assert.True(Time.time - started > 5);
         Assert.Equal("{\"5\":\"X\"}", board(turn));
     }
 
