@@ -70,6 +70,9 @@ namespace UnityEngine {
         }
 
         public static void Reset() {
+            // unloading the scene: its behaviours get OnDisable and OnDestroy
+            foreach (var g in objects.Where(o => o.transform.parent == null).ToList())
+                DoDestroy(g);
             foreach (var g in objects)
                 g.destroyed = true;
             foreach (var mb in behaviours)
