@@ -16,8 +16,8 @@ public static class Program
     private static Trigger[] buttons;
 
     /// <summary>
-    /// The GameManager object (GameManager, its GameModeManager and a GameRecorder) with its trigger
-    /// names set, and a button carrying a Trigger for each name.
+    /// The board's animation, the GameManager object (GameManager, its GameModeManager and a
+    /// GameRecorder) with its trigger names set, and a button carrying a Trigger for each name.
     /// </summary>
     public static GameManager BuildScene()
     {
@@ -118,8 +118,7 @@ public static class Program
             Console.WriteLine("unknown: " + line);
             return;
         }
-        object[] args = method.GetParameters().Select(p => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, words[1])
-            : Convert.ChangeType(words[1], p.ParameterType)).ToArray();
+        object[] args = method.GetParameters().Select(p => Convert.ChangeType(words[1], p.ParameterType)).ToArray();
         method.Invoke(manager, args);
     }
 
