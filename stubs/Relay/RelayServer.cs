@@ -30,6 +30,8 @@ namespace Relay {
                 probe.Stop();
             }
             server = new WebSocketServer(IPAddress.Loopback, port);
+            // no sweeping: a host that is slow to answer a ping keeps its room, as on the real relay
+            server.KeepClean = false;
             server.AddWebSocketService<HostSession>("/", s => s.relay = this);
             server.Start();
             return port;
