@@ -144,6 +144,18 @@ namespace Relay {
             }
         }
 
+        /// <summary>
+        /// A host that is gone takes its rooms with it (WebSocketSharp drops the messages still queued
+        /// when a close arrives, so a DESTROY_ROOM sent just before the close may never be read).
+        /// </summary>
+        private void Closed(HostSession host) {
+            lock (rooms) {
+                foreach (int id in rooms.Where(pair => pair.Value.host == host).Select(pair => pair.Key).ToList()) {
+                    rooms.Remove(id);
+                }
+            }
+        }
+
         private static string Payload(string type, object body) {
             return Encrypt(JsonConvert.SerializeObject(new { type, body }));
         }
@@ -198,6 +210,10 @@ namespace Relay {
 
             protected override void OnMessage(MessageEventArgs e) {
                 relay.Received(this, e.Data);
+            }
+
+            protected override void OnClose(CloseEventArgs e) {
+                relay.Closed(this);
             }
 
             public void Push(string data) {
