@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using WebSocketSharp;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Collections;
 using System.Linq;
 using Json.Net;
@@ -98,7 +99,7 @@ public class GameManager : MonoBehaviour
 
 
     // an action queue to ensure we are always running the functions in the update thread
-    Queue<NetworkedAction> actionQueue;
+    ConcurrentQueue<NetworkedAction> actionQueue;
 
     private string UnplannedDisconnectTrigger = "UNPLANNED_DISCONNECT_TRIGGER";
 
@@ -135,7 +136,7 @@ public class GameManager : MonoBehaviour
     // Start is called before the first frame update
     protected virtual void Start()
     {
-        actionQueue = new Queue<NetworkedAction>();
+        actionQueue = new ConcurrentQueue<NetworkedAction>();
 
         //establish the state machine
         sm = gameObject.AddComponent<StateMachine>();
@@ -243,11 +244,9 @@ public class GameManager : MonoBehaviour
 
     void Update() {
 
-        while(actionQueue.Count > 0) {
-            NetworkedAction networked = actionQueue.Dequeue();
+        while(actionQueue.TryDequeue(out NetworkedAction networked)) {
             networked.performAction();
         }
-        actionQueue.Clear();
     }
 
     private void OnApplicationQuit()
@@ -320,7 +319,8 @@ public class GameManager : MonoBehaviour
 
     private void SendSettings()
     {
-        room.SendMessage(
+        // with no room there is nobody to send to: the settings reach each player in NEW_PLAYER
+        if (room != null) room.SendMessage(
             "{" +
                 "\"type\":\"SET_SETTINGS\", " + 
                 GetGameSettingsJsonString() +

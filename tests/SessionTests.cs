@@ -179,6 +179,22 @@ public class SessionTests : IDisposable
     }
 
     [Fact]
+    public void EveryMessageFromTheRelaysThreadIsAnswered()
+    {
+        perform("lobby");
+        next("ENTER_LOBBY");
+        join("ann", "bob");
+        // the players send while the game steps its frames, so messages land during its Update
+        var sending = System.Threading.Tasks.Task.Run(() =>
+        {
+            for (int i = 0; i < 1500; i++)
+                foreach (string name in new[] { "ann", "bob" }) relay.Say(room, name, "{\"type\":\"SWAP_TEAM\"}");
+        });
+        until(() => relay.SentTo(room).Count(m => m.Contains("SWAP_TEAM_ACK")) == 3000);
+        sending.Wait();
+    }
+
+    [Fact]
     public void TimerRunsOutWithTheMovesThatCameIn()
     {
         perform("setTurnCount 10");
@@ -281,6 +297,11 @@ public class SessionTests : IDisposable
         perform("lobby");
         until(() => manager.roomID != 0);
         Assert.Contains(manager.roomID, relay.Rooms());
+
+        // back on the title there is no room to send a setting to
+        perform("title");
+        until(() => manager.roomID == 0);
+        perform("setCanSwapTeams False");
     }
 
     [Fact]
