@@ -13,10 +13,11 @@ public class BoardAnimationTests
 
     /// <summary>
     /// Plays the moves ("X56": side, board id, tile number) and steps until the round's coroutine
-    /// ends.
+    /// ends; returns the camera's size and place at each frame.
     /// </summary>
-    static void playRound(BoardManager board, params string[] moves)
+    static List<(float size, Vector3 at)> playRound(BoardManager board, params string[] moves)
     {
+        var frames = new List<(float size, Vector3 at)>();
         bool finished = false;
         IEnumerator round()
         {
@@ -24,7 +25,8 @@ public class BoardAnimationTests
             finished = true;
         }
         board.StartCoroutine(round());
-        Assert.True(EngineLoop.RunUntil(() => finished, 120f), "the round's animation did not end");
+        Assert.True(EngineLoop.RunUntil(() => { frames.Add((Camera.main.orthographicSize, Camera.main.transform.position)); return finished; }, 120f), "the round's animation did not end");
+        return frames;
     }
 
     static void assertPiece(BoardManager board, int id, PlayerType side)
@@ -66,8 +68,16 @@ public class BoardAnimationTests
             assertPiece(board, 1, PlayerType.X);
             assertPiece(board, 7, PlayerType.O);
 
+            // a collision on board 5's tile 1 makes board 51; X wins it in a round whose zoom ends on
+            // its place: board 5 at the top's centre, scale 0.26, and 51 1.5 tiles down-left in it
+            playRound(board, "X51", "O51");
+            assertBoard(board, 51);
+            var frames = playRound(board, "X511", "X512", "X513");
+            Assert.Contains(frames, f => Mathf.Abs(f.size - 5 * 0.26f * 0.26f) < 1e-4f && Mathf.Abs(f.at.x + 1.5f * 0.26f) < 1e-4f && Mathf.Abs(f.at.y + 1.5f * 0.26f) < 1e-4f);
+            assertPiece(board, 51, PlayerType.X);
+
             // board 5 won by X travels up
-            playRound(board, "X51", "X52", "X53", "O57");
+            playRound(board, "X52", "X53", "O57");
             assertPiece(board, 5, PlayerType.X);
 
             // board 3 has winners on both sides: a STAR travels up

@@ -268,10 +268,13 @@ namespace UnityEngine {
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
+        // the parent's scale applies to a child's place; rotation is left out (Quaternion keeps only its angles)
         public Vector3 position {
-            get => parentValue == null ? localPosition : parentValue.position + localPosition;
-            set => localPosition = parentValue == null ? value : value - parentValue.position;
+            get => parentValue == null ? localPosition : parentValue.position + Vector3.Scale(parentValue.lossyScale, localPosition);
+            set => localPosition = parentValue == null ? value : Vector3.Scale(Inverse(parentValue.lossyScale), value - parentValue.position);
         }
+        // a zero scale has no inverse: that axis's local place becomes 0
+        static Vector3 Inverse(Vector3 s) => new Vector3(s.x == 0 ? 0 : 1 / s.x, s.y == 0 ? 0 : 1 / s.y, s.z == 0 ? 0 : 1 / s.z);
         public Quaternion rotation {
             get => parentValue == null ? localRotation : parentValue.rotation * localRotation;
             set => localRotation = Quaternion.Euler(parentValue == null ? value.eulerAngles : value.eulerAngles - parentValue.rotation.eulerAngles);
