@@ -456,6 +456,9 @@ public class GameManager : MonoBehaviour
 
         currentBoard.setExtraBoards(extraBoardIds);
 
+        // the board was reset, so its record begins anew
+        GameRecorder.ClearRecorder();
+
         // add our initial boards
         List<PlayerMove> firstTurn = new List<PlayerMove>();
         foreach (int x in extraBoardIds)

@@ -9,6 +9,7 @@ using UnityEngine;
 public class GameModeManager : MonoBehaviour
 {
     private Dictionary<string, BoardManager> boards;
+    private BoardManager active;
 
     private void Awake()
     {
@@ -26,7 +27,8 @@ public class GameModeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Makes that mode's board the active one and returns it.
+    /// Makes that mode's board the active one, with the depth the board active before had, and
+    /// returns it.
     /// </summary>
     public BoardManager setGameType(string name)
     {
@@ -34,7 +36,9 @@ public class GameModeManager : MonoBehaviour
         {
             board.Value.gameObject.SetActive(board.Key == name);
         }
-        return boards[name];
+        if (active != null) boards[name].maxRecursionLevel = active.maxRecursionLevel;
+        active = boards[name];
+        return active;
     }
 
     public List<string> getGameTypes()

@@ -37,32 +37,35 @@ public class RecorderTests
         Until(() => manager.roomID != 0);
         int room = manager.roomID;
         int Sent(string type) => relay.SentTo(room).Count(m => m.Contains(type));
+        // P saves the record so far, in the editor only: its starting line and a line per turn
+        void Save(int lines)
+        {
+            Program.Perform(manager, "P");
+            EngineLoop.Step(0.1f);
+            Assert.Equal(editor ? 1 : 0, Saved().Length);
+            if (editor) Assert.Equal(lines, File.ReadAllLines(Saved()[0]).Length);
+            if (editor) File.Delete(Saved()[0]);
+        }
 
+        // the settings panel changes the starting boards on the title, ending on the centre alone
+        foreach (int boards in new[] { 3, 2, 1 })
+        {
+            manager.setNumOfInitialBoards(boards);
+            manager.setExtraBoards();
+        }
         Program.Perform(manager, "lobby");
         Until(() => Sent("ENTER_LOBBY") == 1);
         relay.Join(room, "ann");
         relay.Join(room, "bob");
         Until(() => Sent("NEW_PLAYER") == 2);
-        // a game ended early and restarted: the recorded one starts after the restart
-        Program.Perform(manager, "start");
-        Until(() => Sent("NEXT_TURN") == 1);
-        Program.Perform(manager, "end");
-        Until(() => Sent("ENTER_LOBBY") == 2);
         Program.Perform(manager, "start");
 
         // ann (X) wins the starting centre board, then the diagonal through it
         string[] xMoves = { "51", "52", "53", "1", "9" }, oMoves = { "57", "58", "54", "3", "7" };
         for (int i = 0; i < xMoves.Length; i++)
         {
-            Until(() => Sent("NEXT_TURN") == i + 2);
-            if (i == 2)
-            {
-                Program.Perform(manager, "P");
-                EngineLoop.Step(0.1f);
-                Assert.Equal(editor ? 1 : 0, Saved().Length);
-                if (editor) Assert.Equal(3, File.ReadAllLines(Saved()[0]).Length);
-                if (editor) File.Delete(Saved()[0]);
-            }
+            Until(() => Sent("NEXT_TURN") == i + 1);
+            if (i == 2) Save(3);
             relay.Say(room, "ann", "{\"type\":\"SUBMIT_MOVE\",\"move\":\"" + xMoves[i] + "\"}");
             relay.Say(room, "bob", "{\"type\":\"SUBMIT_MOVE\",\"move\":\"" + oMoves[i] + "\"}");
             Until(() => Sent("ROUND_ENDED") == i + 1);
@@ -88,7 +91,15 @@ public class RecorderTests
             // the replay plays through the scene's board animation, whose new boards print their colour layer
             Assert.Equal(new[] { "X" }, printed.Where(line => line != "2"));
             Assert.Contains(BoardUtilities.serializeGame(history.GetComponent<BoardManager>()) + ",", ended);
+            File.Delete(Saved()[0]);
         }
+
+        // a restarted game's record begins with its starting line too
+        Program.Perform(manager, "restart");
+        Until(() => Sent("ENTER_LOBBY") == 2);
+        Program.Perform(manager, "start");
+        Until(() => Sent("NEXT_TURN") == xMoves.Length + 1);
+        Save(1);
 
         manager.Quit();
         Until(() => !relay.Rooms().Contains(room));

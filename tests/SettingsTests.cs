@@ -112,6 +112,11 @@ public class SettingsTests : IDisposable
         Assert.Equal(5, gm.getBestOf());
         Assert.Equal(5, Shown(ui.bestOfInput));
 
+        // the depth goes with the game to the mode switched to
+        ui.boardDepthInput.GetComponent<Slider>().value = 2;
+        gm.setGameMode("Tile_Control_Mode");
+        Assert.Equal(2, gm.GetComponentInChildren<TileControlManager>().maxRecursionLevel);
+
         ui.diagonalBoardInput.isOn = true;
         Assert.True(ui.startWithCenterBoardInput.isOn);
         Assert.True(gm.getCenterBoardAtStart() && gm.getDiagonalBoardAtStart());
