@@ -22,6 +22,7 @@ public class BoardControlManager : BoardManager
     {
         if (winner != PlayerType.O) xScore++;
         if (winner != PlayerType.X) oScore++;
+        updateScore(0);
     }
 
     /// <summary>

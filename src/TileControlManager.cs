@@ -21,6 +21,7 @@ public class TileControlManager : BoardManager
     {
         if (playerType != PlayerType.O) xScore++;
         if (playerType != PlayerType.X) oScore++;
+        if (GameManager.instance != null && GameManager.instance.updateScoreEvent != null) GameManager.instance.updateScoreEvent(xScore, oScore, 0);
     }
 
     /// <summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using Newtonsoft.Json.Linq;
 using Relay;
+using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -258,6 +259,44 @@ public class SessionTests : IDisposable
         round("NEXT_TURN", "ann 8", "bob 2");
         Assert.Equal("X", (string)round("GAME_ENDED", "ann 9", "bob 5")["winner"]);
         Assert.Equal(new[] { "1-0", "Round 2", "2-0", "ann" }, events);
+    }
+
+    [Fact]
+    public void ControlModesShowTheirScoreAsItChanges()
+    {
+        // the score panel, as the scene holds it
+        BestOfUI bestOf = new GameObject("bestOf").AddComponent<BestOfUI>();
+        bestOf.xUI = new GameObject("x").AddComponent<TextMeshProUGUI>();
+        bestOf.oUI = new GameObject("o").AddComponent<TextMeshProUGUI>();
+        bestOf.group = new GameObject("group").AddComponent<CanvasGroup>();
+        Func<string> score = () => bestOf.xUI.text + " - " + bestOf.oUI.text;
+
+        // Board Control: the first round's collision makes board 5, which X then wins
+        perform("setGameMode Board_Control_Mode");
+        start("ann", "bob");
+        round("NEXT_TURN", "ann 5", "bob 5");
+        round("NEXT_TURN", "ann 51", "bob 54");
+        round("NEXT_TURN", "ann 52", "bob 57");
+        Assert.Equal("0 - 0", score());
+        round("NEXT_TURN", "ann 53", "bob 58");
+        Assert.Equal("1 - 0", score());
+
+        // Tile Control, chosen on the title: each side takes a tile
+        perform("end");
+        next("ENTER_LOBBY");
+        perform("title");
+        until(() => manager.roomID == 0);
+        perform("setGameMode Tile_Control_Mode");
+        perform("lobby");
+        until(() => manager.roomID != 0);
+        room = manager.roomID;
+        seen = 0;
+        next("ENTER_LOBBY");
+        join("ann", "bob");
+        perform("start");
+        next("NEXT_TURN");
+        round("NEXT_TURN", "ann 5", "bob 1");
+        Assert.Equal("1 - 1", score());
     }
 
     [Fact]
