@@ -589,15 +589,15 @@ public class GameManager : MonoBehaviour
             if (msg.type == "SWAP_TEAM")
             {
                 PlayerType desiredType = (sentPlayer.playerType == PlayerType.X) ? PlayerType.O : PlayerType.X;
-                // check that there is room on the team
-                bool canSwap = players.getPlayers().Where(_p => _p.playerType == desiredType).Count() < MAX_PLAYERS - 1;
+                // check that swapping is allowed and there is room on the team
+                bool canSwap = canSwapTeams && players.getPlayers().Where(_p => _p.playerType == desiredType).Count() < MAX_PLAYERS - 1;
                 if (canSwap)
                 {
                     players.swapPlayerTeam(sentPlayer.name, desiredType);
                 }
                 room.SendMessage("{" +
                     "\"type\":\"SWAP_TEAM_ACK\", " +
-                    $"\"name\":\"{sentPlayer.name}\", " +
+                    $"\"name\":{JsonNet.Serialize(sentPlayer.name)}, " +
                     "\"success\": " + (canSwap ? "true" : "false") +
                     "}"
                 );
@@ -1096,7 +1096,7 @@ public class GameManager : MonoBehaviour
 
         } 
 
-        room.SendMessage($"{{\"type\": \"NEW_PLAYER\", \"player\": \"{player.name}\", \"team\": \"{player.playerType}\"" + gameState + $", {GetGameSettingsJsonString()}}}");
+        room.SendMessage($"{{\"type\": \"NEW_PLAYER\", \"player\": {JsonNet.Serialize(player.name)}, \"team\": \"{player.playerType}\"" + gameState + $", {GetGameSettingsJsonString()}}}");
     }
 
     private string GetGameSettingsJsonString()

@@ -180,6 +180,23 @@ public class SessionTests : IDisposable
     }
 
     [Fact]
+    public void NamesGoOutAsJsonStringsAndSwapsFollowTheSetting()
+    {
+        string name = "a\"b\\c";
+        perform("lobby");
+        next("ENTER_LOBBY");
+        join(name, "bob");
+        say(name, "{\"type\":\"SWAP_TEAM\"}");
+        JObject ack = next("SWAP_TEAM_ACK");
+        Assert.Equal(name, (string)ack["name"]);
+        Assert.True((bool)ack["success"]);
+        // team X has room, but the streamer turned swapping off
+        perform("setCanSwapTeams False");
+        say("bob", "{\"type\":\"SWAP_TEAM\"}");
+        Assert.False((bool)next("SWAP_TEAM_ACK")["success"]);
+    }
+
+    [Fact]
     public void EveryMessageFromTheRelaysThreadIsAnswered()
     {
         perform("lobby");
