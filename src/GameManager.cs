@@ -834,11 +834,11 @@ public class GameManager : MonoBehaviour
 
         GameRecorder.RecordGame();
         if (gameFinishedEvent != null) gameFinishedEvent();
-        if (currentBoard is BoardControlManager || currentBoard is TileControlManager)
+        if ((currentBoard is BoardControlManager || currentBoard is TileControlManager) && gamesBestOf == 1)
         {
             winGameEvent?.Invoke(players.getPlayers(currentBoard.getWinner()));
         }
-        if(gamesBestOf > 1 && xWins != oWins)
+        else if(gamesBestOf > 1 && xWins != oWins)
         {
             // display the winning score
             winGameEvent?.Invoke(players.getPlayers(xWins > oWins ? PlayerType.X : PlayerType.O));

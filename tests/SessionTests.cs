@@ -279,6 +279,19 @@ public class SessionTests : IDisposable
     }
 
     [Fact]
+    public void ControlModeGameShowsItsWinnerOnce()
+    {
+        List<string> winners = new List<string>();
+        manager.winGameEvent += players => winners.Add(string.Join(",", players.Select(p => p.name)));
+        perform("setGameMode Board_Control_Mode");
+        start("ann", "bob");
+        round("NEXT_TURN", "ann 1", "bob 4");
+        round("NEXT_TURN", "ann 2", "bob 5");
+        Assert.Equal("X", (string)round("GAME_ENDED", "ann 3", "bob 7")["winner"]);
+        Assert.Equal(new[] { "ann" }, winners);
+    }
+
+    [Fact]
     public void ControlModesShowTheirScoreAsItChanges()
     {
         // the score panel, as the scene holds it
