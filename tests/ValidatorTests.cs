@@ -13,6 +13,11 @@ public class ValidatorTests
         Assert.Equal(1, pos);
         Assert.Equal((char)0, validator.Validate(ref text, ref pos, 'a'));
         Assert.Equal(1, pos);
+        // the digit goes in at the caret
+        pos = 0;
+        validator.Validate(ref text, ref pos, '4');
+        Assert.Equal("47", text);
+        Assert.Equal(1, pos);
     }
 
     [Fact]

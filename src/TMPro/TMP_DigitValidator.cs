@@ -8,6 +8,7 @@ namespace TMPro {
 
 		public override char Validate(ref string text, ref int pos, char ch) {
 			if (ch >= '0' && ch <= '9') {
+				text = text.Insert(pos, ch.ToString());
 				pos += 1;
 				return ch;
 			}
