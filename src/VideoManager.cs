@@ -34,9 +34,10 @@ public class VideoManager : MonoBehaviour
         int resIDX = PlayerPrefs.GetInt("resolutionIndex", -1);
 
         // A missing or out-of-range saved index falls back to the entry matching the current
-        // screen resolution, and that result is saved.
+        // screen resolution, or to the first entry when none matches, and that result is saved.
         if(resIDX == -1 || resIDX >= resolutions.Count){
             var current = new Vector2Int(Screen.currentResolution.width, Screen.currentResolution.height);
+            resIDX = 0;
 
             for(int i = 0; i < resolutions.Count; i++)
                 if(current == resolutions[i])

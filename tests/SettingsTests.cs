@@ -170,6 +170,13 @@ public class SettingsTests : IDisposable
         Assert.Equal(40, Shown(fancy));
         fancy.SetFancyValue(0);
         Assert.Equal(15, Shown(fancy));
+
+        // nothing saved, and a screen size the list does not hold: the first entry
+        EngineLoop.Reset();
+        PlayerPrefs.SetInt("resolutionIndex", -1);
+        Screen.SetResolution(1366, 768, true);
+        Assert.Equal(0, Scene().videoManager.resolutionIndex);
+        Assert.Equal(1280, Screen.currentResolution.width);
         Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
     }
 }
