@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 
@@ -14,25 +15,29 @@ public class BoardVisual : MonoBehaviour
     public GameObject[] horizLines;
     public GameObject[] vertLines;
     public Sprite[] lineChoices;
+    // each line's angles before its first tilt, so that a new tilt replaces the last one
+    private readonly Dictionary<GameObject, Vector3> restAngles = new Dictionary<GameObject, Vector3>();
     // Start is called before the first frame update
     void Start()
     {
-        // Subscribing in Start but unsubscribing in OnDisable means a re-enabled board no longer
-        // follows dark-mode changes.
+        // Unsubscribing only in OnDestroy keeps a disabled and re-enabled board following dark-mode
+        // changes.
         GameManager.instance.setDarkModeEvent += CheckDarkMode;
         CheckDarkMode();
         
     }
 
-    private void OnDisable()
+    private void OnDestroy()
     {
         GameManager.instance.setDarkModeEvent -= CheckDarkMode;
     }
 
     void CheckDarkMode() {
-        // Only plain white or black lines are touched, so lines coloured by SetColor keep their
-        // layer colour.
-        if (horizLines[0].GetComponent<SpriteRenderer>().color == Color.white || horizLines[0].GetComponent<SpriteRenderer>().color == Color.black)
+        // Only plain white or black lines are touched, whatever their opacity, so lines coloured by
+        // SetColor keep their layer colour.
+        Color lineColor = horizLines[0].GetComponent<SpriteRenderer>().color;
+        lineColor.a = 1;
+        if (lineColor == Color.white || lineColor == Color.black)
         {
             // Dark mode draws white lines and light mode black ones.
             Color bgColor = GameManager.instance.darkMode ? Color.white : Color.black;
@@ -42,16 +47,14 @@ public class BoardVisual : MonoBehaviour
                 // A zero-length fade sets the alpha at once, keeping the colour just assigned.
                 g.GetComponent<SpriteRenderer>().DOFade(Random.Range(minOpacity, maxOpacity), 0);
                 g.GetComponent<SpriteRenderer>().sprite = lineChoices[Random.Range(0, lineChoices.Length)];
-                // Rotate adds to the current angle, so each recolour tilts the lines further
-                // instead of replacing the tilt.
-                g.transform.Rotate(new Vector3(0, 0, Random.Range(minRot, maxRot)));
+                Tilt(g);
             }
             foreach (GameObject g in vertLines)
             {
                 g.GetComponent<SpriteRenderer>().color = bgColor;
                 g.GetComponent<SpriteRenderer>().DOFade(Random.Range(minOpacity, maxOpacity), 0);
                 g.GetComponent<SpriteRenderer>().sprite = lineChoices[Random.Range(0, lineChoices.Length)];
-                g.transform.Rotate(new Vector3(0, 0, Random.Range(minRot, maxRot)));
+                Tilt(g);
             }
         }
     }
@@ -64,15 +67,21 @@ public class BoardVisual : MonoBehaviour
             g.GetComponent<SpriteRenderer>().color = bgColor;
             g.GetComponent<SpriteRenderer>().DOFade(Random.Range(minOpacity, maxOpacity), 0);
             g.GetComponent<SpriteRenderer>().sprite = lineChoices[Random.Range(0, lineChoices.Length)];
-            g.transform.Rotate(new Vector3(0,0,Random.Range(minRot, maxRot)));
+            Tilt(g);
         }
         foreach(GameObject g in vertLines) {
             g.GetComponent<SpriteRenderer>().color = bgColor;
             g.GetComponent<SpriteRenderer>().DOFade(Random.Range(minOpacity, maxOpacity), 0);
             g.GetComponent<SpriteRenderer>().sprite = lineChoices[Random.Range(0, lineChoices.Length)];
-            g.transform.Rotate(new Vector3(0, 0, Random.Range(minRot, maxRot)));
+            Tilt(g);
         }
         // Runs afterwards so a white or black palette entry is switched to the dark-mode colour.
         CheckDarkMode();
+    }
+
+    // A tilt between minRot and maxRot from the line's rest angle.
+    void Tilt(GameObject g) {
+        if (!restAngles.ContainsKey(g)) restAngles[g] = g.transform.localEulerAngles;
+        g.transform.localEulerAngles = restAngles[g] + new Vector3(0, 0, Random.Range(minRot, maxRot));
     }
 }
