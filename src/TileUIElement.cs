@@ -85,17 +85,17 @@ public class TileUIElement : MonoBehaviour
     }
 
     /// <summary>
-    /// justSpawned captures the rest scale and position first; otherwise the last saved values are
-    /// used.
+    /// justSpawned captures the rest scale and position first. The tile shrinks from its present
+    /// size.
     /// </summary>
     public Sequence makeRoomForEnemy(float movement, bool moveLeft, bool justSpawned = false, float speed = 0.1f)
     {
         if(justSpawned)
         {
-            originalScale = transform.localScale;
+            originalScale = innerElement.transform.localScale;
             originalPos = transform.localPosition;
         }
-        return DOTween.Sequence().Append(this.transform.DOScale(originalScale / 1.5f, speed).SetEase(Ease.InOutFlash)).Append(this.transform.DOLocalMoveX(transform.localPosition.x + (moveLeft ? -movement : movement), speed));
+        return DOTween.Sequence().Append(this.transform.DOScale(transform.localScale / 1.5f, speed).SetEase(Ease.InOutFlash)).Append(this.transform.DOLocalMoveX(transform.localPosition.x + (moveLeft ? -movement : movement), speed));
     }
 
     public void makeRoomForFriend()
