@@ -178,6 +178,7 @@ public class BoardAutomatedTests : MonoBehaviour
         moves.Clear();
         moves.Add(new PlayerMove(PlayerType.O, "", new Vector2Int(2, 2), 3));
         moves.Add(new PlayerMove(PlayerType.X, "", new Vector2Int(2, 2), 3));
+        yield return StartCoroutine(boardManager.startRound(moves));
         moves.Clear();
     }
 

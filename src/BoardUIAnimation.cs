@@ -541,7 +541,7 @@ public class BoardUIAnimation : MonoBehaviour
         })
         .Join(newBoard.transform.DOLocalMove(new Vector2(x - 1, y - 1) * tileOffset, 0f))
         .Join(newBoard.transform.DOScale(Vector3.one * boardSize, 0f))
-        .Join(transform.DOLocalRotate(new Vector3(0f, 0f, Random.Range(-5, 5)), 0f, RotateMode.Fast))
+        .Join(newBoard.transform.DOLocalRotate(new Vector3(0f, 0f, Random.Range(-5, 5)), 0f, RotateMode.Fast))
         .Append(newBoard.spawnIn());
     }
 

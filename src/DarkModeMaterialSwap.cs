@@ -14,10 +14,9 @@ public class DarkModeMaterialSwap : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unsubscribes on disable but subscribes only in Start, so after a re-enable this stays
-    /// unsubscribed.
+    /// Unsubscribes only on destroy, so a disabled and re-enabled text still follows the mode.
     /// </summary>
-    private void OnDisable() {
+    private void OnDestroy() {
         GameManager.instance.setDarkModeEvent -= SetMaterial;
     }
 

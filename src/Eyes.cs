@@ -39,6 +39,8 @@ public class Eyes : MonoBehaviour
     IEnumerator curBlink;
     private void OnEnable()
     {
+        // a blink cut off by a disable never cleared curBlink
+        curBlink = null;
         SwitchEyeType(defaultEyeProfile);
     }
 
@@ -125,8 +127,8 @@ public class Eyes : MonoBehaviour
     }
 
     /// <summary>
-    /// If this object is disabled mid-blink the coroutine stops with curBlink still set, so no
-    /// further blinks start.
+    /// If this object is disabled mid-blink the coroutine stops with curBlink still set; OnEnable
+    /// clears it, so blinks start again.
     /// </summary>
     IEnumerator Blink() {
 

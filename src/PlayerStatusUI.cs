@@ -158,9 +158,8 @@ public class PlayerStatusUI : MonoBehaviour
         }
         // Falls back to any free slot when the spacing rule leaves none.
         var indicesToChoose = map2IndicesAvailable.Count == 0 ? indices : map2IndicesAvailable;
-        // Random.value is in [0,1] and is scaled by Count-1, so the last candidate only comes up
-        // when the value is exactly 1; with one candidate, index 0 is always used.
-        var index = indicesToChoose[(int) Mathf.Floor(UnityEngine.Random.value * (indicesToChoose.Count - 1))];
+        // Each candidate is equally likely; with one candidate, index 0 is always used.
+        var index = indicesToChoose[UnityEngine.Random.Range(0, indicesToChoose.Count)];
         // The icon is parented to its team's container first, so the slot offset below is added
         // relative to that container.
         UIElement.transform.parent = (isX ? XContainer : OContainer).transform;

@@ -28,11 +28,9 @@ public class PlayerTile : Tile {
     }
 
     /// <summary>
-    /// Only O hashes apart from everything else, so a STAR tile equal to an O tile gets a different
-    /// hash.
+    /// STAR equals every type, so every tile gets the same hash.
     /// </summary>
     public override int GetHashCode() {
-        if (this.playerType == PlayerType.O) return 0;
         return 1;
     }
 

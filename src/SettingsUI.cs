@@ -144,7 +144,7 @@ public class SettingsUI : MonoBehaviour
             startWithCenterBoardInput.isOn = true;
             modifyStartWithCenterBoard();
         }
-        var min = diagonalBoardInput.isOn ? 3 : 0;
+        var min = diagonalBoardInput.isOn ? 3 : startWithCenterBoardInput.isOn ? 1 : 0;
         numOfInitialBoardsInput.SetBounds(min, 9, 1, 0);
         numOfInitialBoardsInput.SetFancyValue(gameManager.getNumOfInitialBoards());
         modifyNumOfInitialBoardsInput();

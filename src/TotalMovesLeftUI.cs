@@ -7,10 +7,19 @@ public class TotalMovesLeftUI : MonoBehaviour
 
     public bool isX;
 
+    System.Action<int, int, int> showTeamMoves;
+
     void Start()
     {
         // The event carries both teams' counts, and isX picks which one this label shows.
-        PlayerManager.updateTotalMovesLeftEvent += (x, o, total) => UpdateSubmittedMoves(isX ? x : o, total);
+        showTeamMoves = (x, o, total) => UpdateSubmittedMoves(isX ? x : o, total);
+        PlayerManager.updateTotalMovesLeftEvent += showTeamMoves;
+    }
+
+    // The event is static, so it outlives this label unless the label leaves it.
+    void OnDestroy()
+    {
+        PlayerManager.updateTotalMovesLeftEvent -= showTeamMoves;
     }
 
     public void UpdateSubmittedMoves(int movesSubmitted, int totalMoves){

@@ -9,6 +9,8 @@ public class UIController : MonoBehaviour
     /// </summary>
     public void CreateRoom()
     {
+        // a room made before is closed first
+        room?.Destroy();
         room = new XOServRoom(8, SetRoomID, OnNewMessage, OnNewJoinRelay, OnUnplannedDisconnect);
     }
 

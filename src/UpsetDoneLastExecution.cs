@@ -69,7 +69,7 @@ public class UpsetDoneLastExecution : WinDoneLastExecution {
             else {
                 Vector2 localTilePosition = boardTile.getLocalTileOffset(localTile);
                 currentPlayerTiles.ForEach(p => p.GetEyes().SetLookTarget(localTilePosition));
-                currentPlayerTiles.ForEach(p => p.LeanTowardsTarget(localTilePosition));
+                currentPlayerTiles.ForEach(p => p.LeanTowardsTarget(boardTile.getTileOffset(localTile)));
             }
             yield return new WaitForSeconds(0.5f);
             yield return executeTile(collisionTiles[i], boardMetrics, 0f, true);
