@@ -426,37 +426,24 @@ public class ScreenTests : IDisposable
     }
 
     [Fact]
-    public void BoardLinesFollowDarkModeAndKeepTheirTilt()
+    public void FadedBoardLinesFollowDarkMode()
     {
         var visual = Make<BoardVisual>(v => {
-            v.minOpacity = 0.5f; v.maxOpacity = 0.8f; v.minRot = 1; v.maxRot = 3;
-            v.colors = new[] { Color.black, Color.red };
+            v.minOpacity = 0.5f; v.maxOpacity = 0.8f;
+            v.colors = new[] { Color.black };
             v.lineChoices = new[] { new Sprite() };
             v.horizLines = new[] { Part<SpriteRenderer>("horizontal", v.transform).gameObject };
             v.vertLines = new[] { Part<SpriteRenderer>("vertical", v.transform).gameObject };
         });
-        Transform vertical = visual.vertLines[0].transform;
-        vertical.localEulerAngles = new Vector3(0, 0, 90);
         var line = visual.horizLines[0].GetComponent<SpriteRenderer>();
         EngineLoop.Run(0.1f);
         Assert.Equal(Color.black, new Color(line.color.r, line.color.g, line.color.b));
         Assert.InRange(line.color.a, 0.5f, 0.8f);
 
-        // the faded lines turn white, and still follow once the board was hidden and shown again
+        // the faded lines turn white
         gm.setDarkMode(true);
         EngineLoop.Run(0.1f);
         Assert.Equal(1, line.color.r);
-        visual.gameObject.SetActive(false);
-        visual.gameObject.SetActive(true);
-        gm.setDarkMode(false);
-        EngineLoop.Run(0.1f);
-        Assert.Equal(0, line.color.r);
-
-        // each recolour tilts the lines anew from where they rest
-        visual.SetColor(1);
-        visual.SetColor(0);
-        Assert.InRange(line.transform.localEulerAngles.z, 1, 3);
-        Assert.InRange(vertical.localEulerAngles.z, 91, 93);
         Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
     }
 

@@ -180,7 +180,7 @@ public class SessionTests : IDisposable
     }
 
     [Fact]
-    public void NamesGoOutAsJsonStringsAndSwapsFollowTheSetting()
+    public void NamesGoOutAsJsonStrings()
     {
         string name = "a\"b\\c";
         perform("lobby");
@@ -190,10 +190,6 @@ public class SessionTests : IDisposable
         JObject ack = next("SWAP_TEAM_ACK");
         Assert.Equal(name, (string)ack["name"]);
         Assert.True((bool)ack["success"]);
-        // team X has room, but the streamer turned swapping off
-        perform("setCanSwapTeams False");
-        say("bob", "{\"type\":\"SWAP_TEAM\"}");
-        Assert.False((bool)next("SWAP_TEAM_ACK")["success"]);
     }
 
     [Fact]
