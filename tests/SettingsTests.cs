@@ -24,12 +24,18 @@ public class SettingsTests : IDisposable
         _ = TestRelay.Instance;
         EngineLoop.Reset();
         Application.isEditor = true;
-        EngineLoop.Logged += log.Add;
+        EngineLoop.Logged += Record;
+    }
+
+    // the relay's callbacks log from its thread while a test reads the log
+    void Record(string line)
+    {
+        lock (log) log.Add(line);
     }
 
     public void Dispose()
     {
-        EngineLoop.Logged -= log.Add;
+        EngineLoop.Logged -= Record;
         EngineLoop.Reset();
         File.Delete(prefs);
     }
@@ -138,7 +144,7 @@ public class SettingsTests : IDisposable
         Assert.False(ui.fullscreen.isOn);
         Assert.True(ui.darkMode.isOn);
         Assert.True(ui.gameManager.darkMode);
-        Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
+        lock (log) Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
     }
 
     [Fact]
@@ -177,6 +183,6 @@ public class SettingsTests : IDisposable
         Screen.SetResolution(1366, 768, true);
         Assert.Equal(0, Scene().videoManager.resolutionIndex);
         Assert.Equal(1280, Screen.currentResolution.width);
-        Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
+        lock (log) Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
     }
 }
