@@ -163,22 +163,22 @@ public class BoardUIAnimation : MonoBehaviour
 
             
             //adding pieces
-            PlayerMove bracelet = OMoves[0];
-            PlayerUIElement oldTile = (PlayerUIElement) UIElements[BoardUtilities.getID(bracelet.parentBoard, bracelet.coord.x, bracelet.coord.y)];
+            PlayerMove newMove = OMoves[0];
+            PlayerUIElement oldTile = (PlayerUIElement) UIElements[BoardUtilities.getID(newMove.parentBoard, newMove.coord.x, newMove.coord.y)];
             Vector3 originalPos = oldTile.transform.position;
             // The old piece is dropped from the map first so setMoveUI can Add a second element
             // under the same tile id without a duplicate-key exception. oldTile is still kept as a
             // local reference.
-            UIElements.Remove(BoardUtilities.getID(bracelet.parentBoard, bracelet.coord.x, bracelet.coord.y));
-            PlayerUIElement newTile = (PlayerUIElement) setMoveUI(bracelet);
+            UIElements.Remove(BoardUtilities.getID(newMove.parentBoard, newMove.coord.x, newMove.coord.y));
+            PlayerUIElement newTile = (PlayerUIElement) setMoveUI(newMove);
             newTile.gameObject.SetActive(false);
 
-            tieSequence.Append(newTile.makeRoomForEnemy(tileOffset / 4, bracelet.playerType == PlayerType.X))
+            tieSequence.Append(newTile.makeRoomForEnemy(tileOffset / 4, newMove.playerType == PlayerType.X))
                 .AppendCallback(() => {
                     newTile.gameObject.SetActive(true);
                     newTile.spawnIn();
                 })
-                .Join(oldTile.makeRoomForEnemy(tileOffset / 4, bracelet.playerType != PlayerType.X, false, 0.1f))
+                .Join(oldTile.makeRoomForEnemy(tileOffset / 4, newMove.playerType != PlayerType.X, false, 0.1f))
                 .AppendCallback(() => {
                     oldTile.GetEyes().SetLookTarget(newTile.transform.position);
                     oldTile.AngryEmote();
@@ -202,10 +202,10 @@ public class BoardUIAnimation : MonoBehaviour
             if (xMoves.Count == OMoves.Count)
             {
                 //tie
-                resolveSequence.Append(oldTile.transform.DOLocalMoveX(oldTile.transform.localPosition.x + 0.3f * (bracelet.playerType != PlayerType.X ? -1 : 1), 0.4f).SetEase(Ease.OutCubic))
-                    .Join(newTile.transform.DOLocalMoveX(newTile.transform.localPosition.x + 0.3f * (bracelet.playerType != PlayerType.X ? 1 : -1), 0.4f).SetEase(Ease.OutCubic))
-                    .Join(newTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (bracelet.playerType != PlayerType.X ? -45 : 45), 0.4f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic))
-                    .Join(oldTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (bracelet.playerType != PlayerType.X ? 45 : -45), 0.4f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic))
+                resolveSequence.Append(oldTile.transform.DOLocalMoveX(oldTile.transform.localPosition.x + 0.3f * (newMove.playerType != PlayerType.X ? -1 : 1), 0.4f).SetEase(Ease.OutCubic))
+                    .Join(newTile.transform.DOLocalMoveX(newTile.transform.localPosition.x + 0.3f * (newMove.playerType != PlayerType.X ? 1 : -1), 0.4f).SetEase(Ease.OutCubic))
+                    .Join(newTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (newMove.playerType != PlayerType.X ? -45 : 45), 0.4f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic))
+                    .Join(oldTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (newMove.playerType != PlayerType.X ? 45 : -45), 0.4f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic))
                     .AppendCallback(() => {
                         GameObject smoke = Instantiate((GameManager.instance != null && GameManager.instance.darkMode) ? collsionSmokeDarkMode : collisionSmokeLight, originalPos, Quaternion.identity);
                         boardFightSFX.Play();
@@ -215,8 +215,8 @@ public class BoardUIAnimation : MonoBehaviour
                     //collided!
                     .Append(newTile.transform.DOMove(originalPos, 0.09f).SetEase(Ease.InCubic))
                     .Join(oldTile.transform.DOMove(originalPos, 0.09f).SetEase(Ease.InCubic))
-                    .Join(newTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (bracelet.playerType != PlayerType.X ? 45 : -45), 0.1f).SetEase(Ease.OutCubic))
-                    .Join(oldTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (bracelet.playerType != PlayerType.X ? -45 : 45), 0.1f).SetEase(Ease.OutCubic))
+                    .Join(newTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (newMove.playerType != PlayerType.X ? 45 : -45), 0.1f).SetEase(Ease.OutCubic))
+                    .Join(oldTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (newMove.playerType != PlayerType.X ? -45 : 45), 0.1f).SetEase(Ease.OutCubic))
                     .AppendInterval(0.05f)
                     .AppendCallback(() => {
                         Destroy(oldTile.gameObject);
@@ -226,15 +226,14 @@ public class BoardUIAnimation : MonoBehaviour
 
                 if (boardMetric.canCreateMoreBoards)
                 {
-                    PlayerMove move = OMoves[0];
-                    resolveSequence.Append(setInnerBoard(move.parentBoard, move.coord.x, move.coord.y));
+                    resolveSequence.Append(setInnerBoard(newMove.parentBoard, newMove.coord.x, newMove.coord.y));
                 }
                 else
                 {
                     resolveSequence.AppendCallback(() => {
                         // setMoveUI below Adds under this same id, so the entry for the destroyed
                         // newTile has to be cleared first.
-                        UIElements.Remove(BoardUtilities.getID(bracelet.parentBoard, bracelet.coord.x, bracelet.coord.y));
+                        UIElements.Remove(BoardUtilities.getID(newMove.parentBoard, newMove.coord.x, newMove.coord.y));
                         setMoveUI(new PlayerMove(PlayerType.STAR, "DRAW", OMoves[0].coord, OMoves[0].parentBoard)).spawnIn();
                     });
                 }
@@ -244,10 +243,10 @@ public class BoardUIAnimation : MonoBehaviour
             else if (xMoves.Count > OMoves.Count)
             {
                 //x wins, y moves back
-                resolveSequence.Append(oldTile.transform.DOLocalMoveX(oldTile.transform.localPosition.x + 0.4f * (bracelet.playerType != PlayerType.X ? -1 : 1), 0.35f).SetEase(Ease.OutCubic))
-                    .Join(oldTile.transform.DORotate(oldTile.transform.eulerAngles + Vector3.forward * 0.3f * (bracelet.playerType != PlayerType.X ? 45 : -45), 0.35f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic))
+                resolveSequence.Append(oldTile.transform.DOLocalMoveX(oldTile.transform.localPosition.x + 0.4f * (newMove.playerType != PlayerType.X ? -1 : 1), 0.35f).SetEase(Ease.OutCubic))
+                    .Join(oldTile.transform.DORotate(oldTile.transform.eulerAngles + Vector3.forward * 0.3f * (newMove.playerType != PlayerType.X ? 45 : -45), 0.35f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic))
                     .Append(oldTile.transform.DOMove(originalPos, 0.08f).SetEase(Ease.InCubic))
-                    .Join(oldTile.transform.DORotate(oldTile.transform.eulerAngles + Vector3.forward * 0.3f * (bracelet.playerType != PlayerType.X ? -45 : 45), 0.05f).SetEase(Ease.OutCubic))
+                    .Join(oldTile.transform.DORotate(oldTile.transform.eulerAngles + Vector3.forward * 0.3f * (newMove.playerType != PlayerType.X ? -45 : 45), 0.05f).SetEase(Ease.OutCubic))
                     .Append(resolveTie(oldTile, newTile, xMoves));
 
                 yield return resolveSequence.WaitForCompletion();
@@ -255,10 +254,10 @@ public class BoardUIAnimation : MonoBehaviour
             else
             {
                 //y wins, x moves back
-                resolveSequence.Append(newTile.transform.DOLocalMoveX(newTile.transform.localPosition.x + 0.4f * (bracelet.playerType != PlayerType.X ? 1 : -1), 0.35f).SetEase(Ease.OutCubic))
-                    .Join(newTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (bracelet.playerType != PlayerType.X ? -45 : 45), 0.35f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic))
+                resolveSequence.Append(newTile.transform.DOLocalMoveX(newTile.transform.localPosition.x + 0.4f * (newMove.playerType != PlayerType.X ? 1 : -1), 0.35f).SetEase(Ease.OutCubic))
+                    .Join(newTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (newMove.playerType != PlayerType.X ? -45 : 45), 0.35f, RotateMode.FastBeyond360).SetEase(Ease.OutCubic))
                     .Append(newTile.transform.DOMove(originalPos, 0.09f).SetEase(Ease.InCubic))
-                    .Join(newTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (bracelet.playerType != PlayerType.X ? 45 : -45), 0.05f).SetEase(Ease.OutCubic))
+                    .Join(newTile.transform.DORotate(newTile.transform.eulerAngles + Vector3.forward * 0.3f * (newMove.playerType != PlayerType.X ? 45 : -45), 0.05f).SetEase(Ease.OutCubic))
                     .Append(resolveTie(newTile, oldTile, OMoves));
 
                 yield return resolveSequence.WaitForCompletion();
@@ -364,24 +363,23 @@ public class BoardUIAnimation : MonoBehaviour
 
     private Sequence resolveTie(TileUIElement winner, TileUIElement loser, List<PlayerMove> moves)
     {
-        PlayerMove bracelet = moves[0];
+        PlayerMove winningMove = moves[0];
         // The winner's displayed stack label is copied into the move so the re-registered piece
         // keeps its count.
-        bracelet.name = winner.text.text;
+        winningMove.name = winner.text.text;
         Sequence resolve = DOTween.Sequence().AppendCallback(() => {
-            fallOffBoard(loser, (bracelet.playerType == PlayerType.X) ? 6 : -6);
+            fallOffBoard(loser, (winningMove.playerType == PlayerType.X) ? 6 : -6);
         })
-        .Append(removeTile(bracelet))
+        .Append(removeTile(winningMove))
         .AppendCallback(() => {
-            setMoveUI(winner, bracelet);
+            setMoveUI(winner, winningMove);
             winner.originalPos = winner.transform.localPosition;
-            PlayerMove poppy = moves[0];
-            UIElements[BoardUtilities.getID(poppy.parentBoard, poppy.coord.x, poppy.coord.y)] = winner;
+            UIElements[BoardUtilities.getID(winningMove.parentBoard, winningMove.coord.x, winningMove.coord.y)] = winner;
 
             GameObject fartCloud = Instantiate(knockoffParticle, winner.originalPos, Quaternion.identity);
             fartCloud.transform.SetParent(loser.transform);
             fartCloud.transform.localPosition = Vector3.zero;
-            fartCloud.transform.localScale = new Vector3(bracelet.playerType == PlayerType.X ? 1 : -1, 1f, 1f) * 0.013f;
+            fartCloud.transform.localScale = new Vector3(winningMove.playerType == PlayerType.X ? 1 : -1, 1f, 1f) * 0.013f;
 
             // Stacks of more than seven moves get a longer, shaking finish with a camera shake and
             // a sound.
