@@ -12,9 +12,9 @@ public class DoWinnersParallel : WinDoneLastExecution {
     public override IEnumerator executeBoard(boardUIMetrics boardMetrics, Func<int, boardUIMetrics, float, bool, IEnumerator> executeTile) {
         yield return new WaitForSeconds(0.25f);
         List<int> regularTiles = boardMetrics.movesToTiles.Keys.OrderBy(x => UnityEngine.Random.value).ToList();
-        regularTiles.RemoveAll(b => {
+        regularTiles.RemoveAll(tile => {
             // Group membership is tested on the raw move key, with no local-coordinate conversion.
-            return tileIsInGroup(b, boardMetrics.winningGroups);
+            return tileIsInGroup(tile, boardMetrics.winningGroups);
         });
         for (int i = 0; i < regularTiles.Count; i++) {
             yield return executeTile(regularTiles[i], boardMetrics, 0f, false);
@@ -22,20 +22,20 @@ public class DoWinnersParallel : WinDoneLastExecution {
         }
         yield return new WaitForSeconds(0.5f);
         List<int> winningXTiles = boardMetrics.movesToTiles.Keys.ToList();
-        winningXTiles.RemoveAll(c => {
-            return !tileIsInGroup(c, boardMetrics.winningGroups);
+        winningXTiles.RemoveAll(tile => {
+            return !tileIsInGroup(tile, boardMetrics.winningGroups);
         });
-        winningXTiles.RemoveAll(e => {
+        winningXTiles.RemoveAll(tile => {
             // The cast assumes every winning coordinate holds a PlayerTile; any other tile type
             // throws.
-            return ((PlayerTile)boardMetrics.board.getTileAtCoordinate(e)).playerType == PlayerType.O;
+            return ((PlayerTile)boardMetrics.board.getTileAtCoordinate(tile)).playerType == PlayerType.O;
         });
         List<int> winningOTiles = boardMetrics.movesToTiles.Keys.ToList();
-        winningOTiles.RemoveAll(g => {
-            return !tileIsInGroup(g, boardMetrics.winningGroups);
+        winningOTiles.RemoveAll(tile => {
+            return !tileIsInGroup(tile, boardMetrics.winningGroups);
         });
-        winningOTiles.RemoveAll(k => {
-            return ((PlayerTile)boardMetrics.board.getTileAtCoordinate(k)).playerType == PlayerType.X;
+        winningOTiles.RemoveAll(tile => {
+            return ((PlayerTile)boardMetrics.board.getTileAtCoordinate(tile)).playerType == PlayerType.X;
         });
         // Runs to the longer list's length, so after the shorter list ends its side is skipped.
         // Example: 3 X and 1 O tiles play X, O, X, X.

@@ -12,8 +12,8 @@ public class UpsetDoneLastExecution : WinDoneLastExecution {
     public override IEnumerator executeBoard(boardUIMetrics boardMetrics, Func<int, boardUIMetrics, float, bool, IEnumerator> executeTile) {
         yield return new WaitForSeconds(0.25f);
         List<int> regularTiles = boardMetrics.movesToTiles.Keys.OrderBy(x => UnityEngine.Random.value).ToList();
-        regularTiles.RemoveAll(b => {
-            return tileIsInGroup(BoardUtilities.getLocalCoord(b), boardMetrics.board.findUpsetGroups());
+        regularTiles.RemoveAll(tile => {
+            return tileIsInGroup(BoardUtilities.getLocalCoord(tile), boardMetrics.board.findUpsetGroups());
         });
         for (int i = 0; i < regularTiles.Count; i++) {
             yield return executeTile(regularTiles[i], boardMetrics, 0f, false);
@@ -22,19 +22,19 @@ public class UpsetDoneLastExecution : WinDoneLastExecution {
         // The two RemoveAll filters on Count are complementary, so each upset tile lands in
         // exactly one of the two lists.
         List<int> almostTiles = boardMetrics.movesToTiles.Keys.ToList();
-        almostTiles.RemoveAll(k => {
-            return !tileIsInGroup(BoardUtilities.getLocalCoord(k), boardMetrics.board.findUpsetGroups());
+        almostTiles.RemoveAll(tile => {
+            return !tileIsInGroup(BoardUtilities.getLocalCoord(tile), boardMetrics.board.findUpsetGroups());
         });
-        almostTiles.RemoveAll(o => {
-            return boardMetrics.movesToTiles[o].Count > 1;
+        almostTiles.RemoveAll(tile => {
+            return boardMetrics.movesToTiles[tile].Count > 1;
         });
 
         List<int> collisionTiles = boardMetrics.movesToTiles.Keys.ToList();
-        collisionTiles.RemoveAll(r => {
-            return !tileIsInGroup(BoardUtilities.getLocalCoord(r), boardMetrics.board.findUpsetGroups());
+        collisionTiles.RemoveAll(tile => {
+            return !tileIsInGroup(BoardUtilities.getLocalCoord(tile), boardMetrics.board.findUpsetGroups());
         });
-        collisionTiles.RemoveAll(s => {
-            return boardMetrics.movesToTiles[s].Count <= 1;
+        collisionTiles.RemoveAll(tile => {
+            return boardMetrics.movesToTiles[tile].Count <= 1;
         });
         BoardUIElement boardTile = (BoardUIElement)BoardUIAnimation.UIElements[boardMetrics.boardId];
         // The opening focus needs both kinds of tile and not both teams upset; when both teams are

@@ -16,8 +16,8 @@ public class WinDoneLastExecution : BoardExecutionImpl {
         List<int> regularTiles = boardMetrics.movesToTiles.Keys.OrderBy(x => UnityEngine.Random.value).ToList();
         // Winning-group membership is tested on local coordinates, so keys are converted with
         // getLocalCoord first.
-        regularTiles.RemoveAll(b => {
-            return tileIsInGroup(BoardUtilities.getLocalCoord(b), boardMetrics.winningGroups);
+        regularTiles.RemoveAll(tile => {
+            return tileIsInGroup(BoardUtilities.getLocalCoord(tile), boardMetrics.winningGroups);
         });
         for (int i = 0; i < regularTiles.Count; i++) {
             yield return executeTile(regularTiles[i], boardMetrics, 0f, false);
@@ -25,8 +25,8 @@ public class WinDoneLastExecution : BoardExecutionImpl {
         }
         yield return new WaitForSeconds(0.5f);
         List<int> winningTiles = boardMetrics.movesToTiles.Keys.ToList();
-        winningTiles.RemoveAll(c => {
-            return !tileIsInGroup(BoardUtilities.getLocalCoord(c), boardMetrics.winningGroups);
+        winningTiles.RemoveAll(tile => {
+            return !tileIsInGroup(BoardUtilities.getLocalCoord(tile), boardMetrics.winningGroups);
         });
 
         // With no winning tiles there is nothing to focus on, so the camera and lean sequence is
