@@ -742,8 +742,8 @@ public class GameManager : MonoBehaviour
         PlayerManager.updatePlayerMovesLeftEvent(player, movesIn, movesPerPlayer[player.name]);
 
         // calculate the total amount of moves left per team
-        int total1 = 0;
-        int total2 = 0;
+        int xTotal = 0;
+        int oTotal = 0;
         foreach(string name in queuedMoves.Keys)
         {
             List<PlayerMove> moves = queuedMoves[name].ToList();
@@ -754,15 +754,15 @@ public class GameManager : MonoBehaviour
 
             if(moves[0].playerType == PlayerType.X)
             {
-                total1 += moves.Count;
+                xTotal += moves.Count;
             }
             else
             {
-                total2 += moves.Count;
+                oTotal += moves.Count;
             }
         }
 
-        PlayerManager.updateTotalMovesLeftEvent(total1, total2, Mathf.Max(players.getPlayers(PlayerType.X).Length, players.getPlayers(PlayerType.O).Length) * baseMovesPerPlayer);
+        PlayerManager.updateTotalMovesLeftEvent(xTotal, oTotal, Mathf.Max(players.getPlayers(PlayerType.X).Length, players.getPlayers(PlayerType.O).Length) * baseMovesPerPlayer);
     }
 
     protected virtual IEnumerator executeRound()

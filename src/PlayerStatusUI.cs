@@ -227,13 +227,13 @@ public class PlayerStatusUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The string is a player name; names without an icon are ignored.
+    /// Names without an icon are ignored.
     /// </summary>
-    void updatePlayersReadyUI(string moves)
+    void updatePlayersReadyUI(string playerName)
     {
-        if (idToUIElement.ContainsKey(moves))
+        if (idToUIElement.ContainsKey(playerName))
         {
-            idToUIElement[moves]?.gameObject.GetComponent<TileUIElement>().highlightTile(1.4f);
+            idToUIElement[playerName]?.gameObject.GetComponent<TileUIElement>().highlightTile(1.4f);
         }
     }
 

@@ -9,11 +9,11 @@ public class PriorityQueueTest : MonoBehaviour
     {
         // Pushes two entries with equal priority and value, then drains the queue, printing each
         // popped item.
-        PriorityQueue<int, int> lol = new PriorityQueue<int, int>(0);
-        lol.Insert(1,1);
-        lol.Insert(1,1);
-        while(!lol.IsEmpty()) {
-            print(lol.Pop());
+        PriorityQueue<int, int> queue = new PriorityQueue<int, int>(0);
+        queue.Insert(1,1);
+        queue.Insert(1,1);
+        while(!queue.IsEmpty()) {
+            print(queue.Pop());
         }
     }
 }
