@@ -58,7 +58,7 @@ public class Eyes : MonoBehaviour
         if (lookTarget != NULL_VECTOR)
         {
             // lookTarget is a world position, so the pupils point towards it from this object.
-            Vector2 dir = (Vector2)lookTarget - (Vector2)transform.position;
+            Vector2 dir = lookTarget - (Vector2)transform.position;
             dir.Normalize();
             Look(dir.x, dir.y);
         }

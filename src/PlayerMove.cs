@@ -12,8 +12,7 @@ public class PlayerMove : System.IComparable<PlayerMove> {
     public PlayerMove(PlayerType playerType, string name, int coordId) {
         this.playerType = playerType;
         this.name = name;
-        UnityEngine.Vector2Int tempCoord = BoardUtilities.getCoord(coordId);
-        this.coord = new UnityEngine.Vector2Int(tempCoord.x, tempCoord.y);
+        this.coord = BoardUtilities.getCoord(coordId);
         // Integer division keeps the tens and above as the board id, e.g. coordId 37 gives board
         // 3.
         this.parentBoard = coordId / 10;

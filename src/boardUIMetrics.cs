@@ -1,16 +1,18 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// Per-board data handed to a board execution: the moves on each tile and the winning groups.
 /// </summary>
 public class boardUIMetrics {
     public int boardId;
     public BoardTile board;
-    public System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<PlayerMove>> movesToTiles;
-    public System.Collections.Generic.List<tileGroup> winningGroups;
+    public Dictionary<int, List<PlayerMove>> movesToTiles;
+    public List<tileGroup> winningGroups;
     public bool canCreateMoreBoards;
     public bool isBoardUnwinnable;
     public bool multipleWinners;
 
-    public boardUIMetrics(int boardId, BoardTile board, System.Collections.Generic.Dictionary<int, System.Collections.Generic.List<PlayerMove>> movesToTiles, bool canCreateMoreBoards, System.Collections.Generic.List<tileGroup> winners) {
+    public boardUIMetrics(int boardId, BoardTile board, Dictionary<int, List<PlayerMove>> movesToTiles, bool canCreateMoreBoards, List<tileGroup> winners) {
         this.boardId = boardId;
         this.movesToTiles = movesToTiles;
         this.canCreateMoreBoards = canCreateMoreBoards;
@@ -22,9 +24,9 @@ public class boardUIMetrics {
     /// <summary>
     /// A tile with no moves gives an empty list rather than throwing.
     /// </summary>
-    public System.Collections.Generic.List<PlayerMove> getMovesOnTile(int i) {
+    public List<PlayerMove> getMovesOnTile(int i) {
         if (!this.movesToTiles.ContainsKey(i)) {
-            return new System.Collections.Generic.List<PlayerMove>();
+            return new List<PlayerMove>();
         }
         return this.movesToTiles[i];
     }
@@ -57,8 +59,8 @@ public class boardUIMetrics {
     /// <summary>
     /// Scans coordinates 1 to 9, skipping empty cells and nested boards.
     /// </summary>
-    public System.Collections.Generic.List<int> xMoves() {
-        System.Collections.Generic.List<int> allXMoves = new System.Collections.Generic.List<int>();
+    public List<int> xMoves() {
+        List<int> allXMoves = new List<int>();
         for (int i = 1; i <= 9; i++) {
             Tile tempTile = this.board.getTileAtCoordinate(i);
             if (tempTile == null) continue;
@@ -71,8 +73,8 @@ public class boardUIMetrics {
         return allXMoves;
     }
 
-    public System.Collections.Generic.List<int> oMoves() {
-        System.Collections.Generic.List<int> allOMoves = new System.Collections.Generic.List<int>();
+    public List<int> oMoves() {
+        List<int> allOMoves = new List<int>();
         for (int i = 1; i <= 9; i++) {
             Tile tempTile = this.board.getTileAtCoordinate(i);
             if (tempTile == null) continue;
