@@ -14,7 +14,7 @@ public class BoardAutomatedTests : MonoBehaviour
 {
     BoardManager boardManager;
     /// <summary>
-    /// These are coroutine objects built in testNoWin. Each one can run only once, so a rerun has
+    /// These are coroutine objects built in startTests. Each one can run only once, so a rerun has
     /// to build the list again.
     /// </summary>
     protected List<IEnumerator> boardTests;
@@ -25,7 +25,7 @@ public class BoardAutomatedTests : MonoBehaviour
         boardManager = GetComponent<BoardManager>();
         // Starting the suite here means every play session runs all the tests before any real
         // input reaches the board.
-        testNoWin();
+        startTests();
     }
 
     /// <summary>
@@ -33,7 +33,7 @@ public class BoardAutomatedTests : MonoBehaviour
     /// fresh enumerators, so a second run does not reuse ones that are already used up.
     /// </summary>
     [ContextMenu("startTests")]
-    protected virtual void testNoWin()
+    protected virtual void startTests()
     {      
         // Order matters. Every test shares the one boardManager, and each test calls resetGame
         // itself, so a test that changes other settings (maxRecursionLevel) has to put them back
@@ -100,7 +100,7 @@ public class BoardAutomatedTests : MonoBehaviour
     }
 
     /// <summary>
-    /// Board ids seem to be formed as parent id * 10 + tile number. Tiles are numbered 1 to 9 as y
+    /// Board ids are formed as parent id * 10 + tile number. Tiles are numbered 1 to 9 as y
     /// * 3 + x + 1, so (0,0) is 1, (1,1) is 5 and (2,2) is 9. Board 6 is tile (2,1) of board 0. The
     /// serialization tests expect the same numbering.
     /// </summary>

@@ -27,7 +27,7 @@ public class BoardControlAutomatedTests : MonoBehaviour
     /// run here.
     /// </summary>
     [ContextMenu("startTests")]
-    protected void testNoWin()
+    protected void startTests()
     {
         boardTests = new List<IEnumerator>();
         boardTests.Add(testBoardSingleRound());

@@ -23,7 +23,7 @@ public class TilecontrolAutomatedTests : MonoBehaviour
     /// IEnumerator can only be stepped through once.
     /// </summary>
     [ContextMenu("startTests")]
-    protected void testNoWin()
+    protected void startTests()
     {
         boardTests = new List<IEnumerator>();
 
