@@ -24,7 +24,7 @@ public class GamePromptUI : MonoBehaviour
     private void popUpMessage(float time, string message) {
         statusMessage.text = message;
 
-        DG.Tweening.Sequence seq = DOTween.Sequence();
+        Sequence seq = DOTween.Sequence();
         seq.AppendCallback(() =>
         {
             transitionSFX.Play();

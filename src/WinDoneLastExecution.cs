@@ -55,7 +55,7 @@ public class WinDoneLastExecution : BoardExecutionImpl {
             yield return new WaitForSeconds(0.35f);
         }
         // Leaning is reset only after the zoom-out has finished.
-        yield return boardTile.cameraZoom(0.5f, DG.Tweening.Ease.Linear).WaitForCompletion();
+        yield return boardTile.cameraZoom(0.5f, Ease.Linear).WaitForCompletion();
         boardTile.GetAllPlayers().ForEach(p => p.ResetLean());
         yield return new WaitForSeconds(0.25f);
     }
